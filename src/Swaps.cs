@@ -83,9 +83,9 @@ internal static partial class Swaps
         // Where the target's box sits in terms of its feet position.
         float left = o.RendererOffset.x + ts.Center.x;
         float fwd = o.RendererOffset.z + ts.Center.z;
-        // Distance from the feet down to the bottom of the target's box, so the donor's bottom can
-        // be set to the same spot.
-        float bottom = -(o.RendererOffset.y + ts.Extents.y) + (ts.Center.y - ts.Extents.y);
+        // Height of the bottom of the target's box above its feet (below them where negative), so the
+        // donor's bottom can be set to the same spot.
+        float bottom = o.RendererOffset.y + ts.Center.y - ts.Extents.y;
 
         var look = new Look
         {
@@ -94,7 +94,7 @@ internal static partial class Swaps
             RendererRotation = donor.rendererRotationOffset,
             RendererOffset = new Vector3(
                 left / k - ds.Center.x,
-                -(bottom / k - (ds.Center.y - ds.Extents.y)) - ds.Extents.y,
+                bottom / k - (ds.Center.y - ds.Extents.y),
                 fwd / k - ds.Center.z),
             RendererScale = o.RendererScale * k,
             ColliderRadius = o.ColliderRadius / k,
