@@ -20,7 +20,7 @@ internal static class Records
     ];
 
     /// <summary>A record whose animation has two frames measuring the same, the first as given.</summary>
-    public static EnemyData Make(EEnemy kind, Vector3 center, Vector3 extents, Vector3 rotation,
+    private static EnemyData Make(EEnemy kind, Vector3 center, Vector3 extents, Vector3 rotation,
         float scale = 1, Vector3 offset = default)
     {
         var albedo = new Texture2D(2, 1, TextureFormat.RGBA32, false) { name = $"{kind} albedo" };
