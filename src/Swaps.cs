@@ -81,8 +81,8 @@ internal static partial class Swaps
         float k = ts.Width / ds.Width;
 
         // Where the target's box sits in terms of its feet position.
-        float left = o.RendererOffset.x + ts.Center.x;
-        float fwd = o.RendererOffset.z + ts.Center.z;
+        float centerX = o.RendererOffset.x + ts.Center.x;
+        float centerZ = o.RendererOffset.z + ts.Center.z;
         // Height of the bottom of the target's box above its feet (below them where negative), so the
         // donor's bottom can be set to the same spot.
         float bottom = o.RendererOffset.y + ts.Center.y - ts.Extents.y;
@@ -93,9 +93,9 @@ internal static partial class Swaps
             Animation = donor.animation,
             RendererRotation = donor.rendererRotationOffset,
             RendererOffset = new Vector3(
-                left / k - ds.Center.x,
+                centerX / k - ds.Center.x,
                 bottom / k - (ds.Center.y - ds.Extents.y),
-                fwd / k - ds.Center.z),
+                centerZ / k - ds.Center.z),
             RendererScale = o.RendererScale * k,
             ColliderRadius = o.ColliderRadius / k,
             ColliderCenter = o.ColliderCenter / k,
