@@ -5,7 +5,7 @@ namespace Arachnophobia;
 /// <summary>Size of a mesh once it is rotated and placed, taken from the bounds the mesh stores anyway (nothing touches the vertex buffer).</summary>
 internal struct Shape
 {
-    /// <summary>Offset already rotated, extents are the half size along each world axis, bounds of the box that encloses the rotated one.</summary>
+    /// <summary>Centre of the mesh's box, already rotated.</summary>
     public Vector3 Center;
     /// <summary>
     /// Half size of the rotated box along world X, Y and Z, always non-negative.
