@@ -48,7 +48,7 @@ internal static partial class Swaps
             try
             {
                 // A failed target does not stop the others, it keeps the look it has.
-                shown += Plugin.Enabled.Value ? Apply(s, byName, why) ? 1 : 0 : Revert(s) ? 1 : 0;
+                shown += (Plugin.Enabled.Value ? Apply(s, byName, why) : Revert(s)) ? 1 : 0;
             }
             catch (Exception e)
             {
